@@ -65,7 +65,7 @@ namespace WinForm.Parse
                             line1 = line[i].IndexOf(symbol, line1);
                             if ((line1 == line[i].Length - 1) && (line2 == _text[i].Length - 2))
                             {
-                                _text[i][line2] = " ";
+                                _text[i][line2 + 1] = " ";
                             }
                         }
                         else
