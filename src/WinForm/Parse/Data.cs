@@ -282,9 +282,9 @@ namespace WinForm.Parse {
         }
 
         /// <summary>
-        /// Splits a full name at its spaces into first, middle and last parts. Each later part
-        /// keeps the space in front of it, so "John Smith" gives "John", "", " Smith" and "John
-        /// Paul Smith" gives "John", " Paul", " Smith". A name with no space is all first name.
+        /// Splits a full name at its spaces into first, middle and last parts, without the spaces,
+        /// so "John Smith" gives "John", "", "Smith" and "John Paul Smith" gives "John", "Paul",
+        /// "Smith". A name with no space is all first name.
         /// With three or more spaces no branch applies, and all three entries stay null.
         /// </summary>
         private String[] addContact(String cont)
@@ -322,15 +322,15 @@ namespace WinForm.Parse {
             {
                 newContact[0] = cont.Substring(0,space[0]);
                 newContact[1] = "";
-                newContact[2] = cont.Substring(space[0],cont.Length - space[0]);
+                newContact[2] = cont.Substring(space[0] + 1,cont.Length - space[0] - 1);
             }
             
             //2 spaces - First Name, Middle Name, Last Name
             if (numberSpaces == 2)
             {
                 newContact[0] = cont.Substring(0, space[0]);
-                newContact[1] = cont.Substring(space[0], space[1] - space[0]);
-                newContact[2] = cont.Substring(space[1], cont.Length - space[1]);
+                newContact[1] = cont.Substring(space[0] + 1, space[1] - space[0] - 1);
+                newContact[2] = cont.Substring(space[1] + 1, cont.Length - space[1] - 1);
             }
 
             return newContact;
@@ -578,9 +578,8 @@ namespace WinForm.Parse {
                             dtTableTemp.Columns.Contains("LastName") && dtTableTemp.Columns.Contains("CompanyName") &&
                             !dtTableTemp.Rows[i]["LastName"].ToString().Equals(" ") && !dtTableTemp.Rows[i]["CompanyName"].ToString().Equals(" "))
                     {
-                        // The LastName branch and the company-only branch below append Address2
-                        // and Address3 without checking Address. An Address of " " therefore gives
-                        // " \nSuite 4", and a DBNull Address gives "\nSuite 4".
+                        // The LastName branch and the company-only branch below join Address2 and
+                        // Address3 onto Address as the branches above do.
                         DataRow newRow = temp.NewRow();
                         
                         for (int j = 0; j < temp.Columns.Count; j++)
@@ -591,11 +590,11 @@ namespace WinForm.Parse {
                             }
                             else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
-                                newRow["Address"] = newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
+                                newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
                             else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
-                                newRow["Address"] = newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
+                                newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
                             else if (!(temp.Columns[j].ColumnName.Equals("Phone")) &&
                                     !(temp.Columns[j].ColumnName.Equals("Mobile")) &&
@@ -624,11 +623,11 @@ namespace WinForm.Parse {
                             }
                             else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
-                                newRow["Address"] = newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
+                                newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
                             else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
-                                newRow["Address"] = newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
+                                newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
                             else if (!(temp.Columns[j].ColumnName.Equals("Phone")) &&
                                     !(temp.Columns[j].ColumnName.Equals("Mobile")) &&
