@@ -522,8 +522,7 @@ namespace WinForm
 		/// the event argument
     void opnfDialog_FileOk(object sender, System.ComponentModel.CancelEventArgs e)	
     {
-      // The path is only shown here; btnLoad_Click opens the file named by the dialog itself and
-      // reads this box only for the empty check and the "xls" suffix check.
+      // The path is shown here, and btnLoad_Click opens the file that this box names.
       this.txtbFileName.Text = this.opnfDialog.FileName;
     }
 	
@@ -605,6 +604,7 @@ namespace WinForm
       	this.cbBoxes[i].Width = this.dgvTables.Columns[i].Width;
       	this.cbBoxes[i].FlatStyle = FlatStyle.Popup;
       	this.cbBoxes[i].Text = column[i].ToString();
+      	this.cbBoxes[i].SelectedValueChanged += new System.EventHandler(this.cbBoxes_List);
       	this.cbBoxes[i].Font = new Font(this.dgvTables.Font.Name, this.dgvTables.Font.Size);
       	System.Int32 width = 0;
       	// IndexOf returns i, so width is the sum of columns 0 to i-1; with widths 100 and 80,
@@ -720,7 +720,7 @@ namespace WinForm
       	// Any exception from here to the end of the try ends in the catch's "set the type of file"
       	// message; this includes a path shorter than three characters in the suffix check and an
       	// empty custom box.
-      	this.parse = new WinForm.Parse.Parse(this.opnfDialog.FileName);
+      	this.parse = new WinForm.Parse.Parse(this.txtbFileName.Text);
       	// Each branch needs its separator selected and a path that does not end in "xls"; when
       	// none matches, the throw below sends control to the catch.
       	if(this.rbtnTab.Checked == true && this.txtbFileName.Text.Substring(this.txtbFileName.Text.Length-3,3) != "xls")
@@ -786,7 +786,6 @@ namespace WinForm
       	this.cbBoxes[i].Width = this.dgvTables.Columns[i].Width;
       	this.cbBoxes[i].FlatStyle = FlatStyle.Popup;
       	this.cbBoxes[i].Text = "Select";
-      	// Only the combos built here get cbBoxes_List attached.
       	this.cbBoxes[i].SelectedValueChanged += new System.EventHandler(this.cbBoxes_List);
       	this.cbBoxes[i].Font = new Font(this.dgvTables.Font.Name, this.dgvTables.Font.Size);
       	System.Int32 width = 0;
