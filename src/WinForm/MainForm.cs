@@ -82,6 +82,7 @@ namespace WinForm
 		/// grid has scrolled back left since the last horizontal scroll event.
 		/// </summary>
 		private int oldS;//old value of the horizontal scrollbar 
+		private bool listing;//while cbBoxes_List edits the combo lists
 		
 		protected override void Dispose(bool disposing)
 		{
@@ -571,6 +572,9 @@ namespace WinForm
       // The loops below size the new combos from data.Table.Columns.Count, so they count the
       // columns left after this removal.
       this.data.removeColumn(this.dgvTables.Columns[selectedIndex].HeaderText);
+      // Mono's grid keeps a column that leaves its bound table, so the table is bound again.
+      this.dgvTables.DataSource = null;
+      this.dgvTables.DataSource = this.data.Table;
      
       // Keeps the mappings of the surviving columns in order, so column[i] is the old text for new
       // column i; for example, mappings A, B, C with the middle column removed give A, C.
@@ -654,9 +658,10 @@ namespace WinForm
       	MessageBox.Show("Please load file in grid", "Import");
       	return;
       }
-    	// Removes only the current row, even when several rows are selected; because the grid is
-    	// bound to data.Table, the removal goes through that table.
-    	this.dgvTables.Rows.Remove(this.dgvTables.Rows[this.dgvTables.CurrentRow.Index]);	
+    	// Removes only the current row, even when several rows are selected; the removal goes
+    	// through the binding to data.Table, since Mono's grid leaves the table alone when a row
+    	// leaves its Rows.
+    	this.dgvTables.BindingContext[this.dgvTables.DataSource].RemoveAt(this.dgvTables.CurrentRow.Index);	
     }
 		/// 
 		/// delete the exsisting value in the other combobox
@@ -667,6 +672,10 @@ namespace WinForm
     {
       // Runs whenever a mapping combo's selection changes, and makes sure each chosen name is
       // offered only by the combo that chose it.
+      // Under Mono, removing an item above a combo's selection selects the item before it and
+      // raises this handler again; such calls are ignored, and each combo keeps its text.
+      if(this.listing) return;
+      this.listing = true;
       System.Windows.Forms.ComboBox cbBox = (ComboBox)sender;    	
     	string[] altBox = new string[cbBoxes.Length];
     	for(int i = 0; i < cbBoxes.Length; i++)
@@ -695,9 +704,12 @@ namespace WinForm
     	{
     		if(cbBoxes[i] != null && !cbBoxes[i].Equals(sender))
     		{
+    			string text = cbBoxes[i].Text;
     			cbBoxes[i].Items.Remove(((ComboBox) sender).Text);
+    			cbBoxes[i].Text = text;
     		}
     	}
+    	this.listing = false;
     	
     }
 		/// 
