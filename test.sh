@@ -6,7 +6,7 @@ set -eu
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
     apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel xvfb
+    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel xvfb xauth
 fi
 data=$(mktemp -d)
 python3 stubs/sqlserver.py "$data/tests.db" 14330 &
