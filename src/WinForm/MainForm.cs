@@ -983,11 +983,11 @@ namespace WinForm
     	// Only horizontal scrolling moves the combos; vertical scrolling leaves them over row 0.
     	if(e.ScrollOrientation == ScrollOrientation.HorizontalScroll)
     	{
-    		for(int i = 0; i < this.data.Table.Columns.Count; i++)
+    		for(int i = 0; i < this.cbBoxes.Length; i++)
     		{
-    			// Each combo moves by the scroll delta; going from offset 0 to 40 moves every
-    			// combo 40 pixels left.
-    			this.cbBoxes[i].Location = new Point(this.cbBoxes[i].Location.X - e.NewValue + e.OldValue,
+    			// Each combo moves by the scroll delta from the offset saved after the last scroll;
+    			// going from offset 0 to 40 moves every combo 40 pixels left.
+    			this.cbBoxes[i].Location = new Point(this.cbBoxes[i].Location.X - e.NewValue + this.oldS,
     			                                    this.cbBoxes[i].Location.Y);
     			// A combo is hidden once its right edge passes the group box, or its left edge
     			// enters the row header below X = 6 + 130 - 1 = 135 in the designer layout.
@@ -1000,7 +1000,7 @@ namespace WinForm
       			this.cbBoxes[i].Visible = true;
       		}
         }
-    		// Saves the offset after this scroll for the next column width change.
+    		// Saves the offset after this scroll for the next scroll and column width change.
     		this.oldS = (this.dgvTables.HorizontalScrollingOffset);
     		
     	}

@@ -171,7 +171,11 @@ namespace WinForm.Tests
         {
             LoadVendors();
             int x = Combo(1).Left;
-            Call("dgvTables_Scroll", new ScrollEventArgs(ScrollEventType.ThumbPosition, 0, 40, ScrollOrientation.HorizontalScroll));
+            // As Mono's grid scrolls: the offset moves, then Scroll comes with OldValue -1, and
+            // again with the same NewValue at EndScroll.
+            Grid.HorizontalScrollingOffset = 40;
+            Call("dgvTables_Scroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 40, ScrollOrientation.HorizontalScroll));
+            Call("dgvTables_Scroll", new ScrollEventArgs(ScrollEventType.EndScroll, 40, ScrollOrientation.HorizontalScroll));
             Assert.Equal(x - 40, Combo(1).Left);
             Assert.False(Combo(0).Visible);
             Assert.True(Combo(1).Visible);
