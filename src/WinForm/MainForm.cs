@@ -78,8 +78,9 @@ namespace WinForm
 		private ArrayList cbBoxcesName;//all columns name from file
 		
 		/// <summary>
-		/// Compared in dgvTables_ColumnWidthChanged with the current offset to tell whether the
-		/// grid has scrolled back left since the last horizontal scroll event.
+		/// Taken by dgvTables_Scroll as the offset before each horizontal scroll, and compared in
+		/// dgvTables_ColumnWidthChanged with the current offset to tell whether the grid has
+		/// scrolled back left since the last horizontal scroll event.
 		/// </summary>
 		private int oldS;//old value of the horizontal scrollbar 
 		private bool listing;//while cbBoxes_List edits the combo lists
