@@ -1,7 +1,8 @@
 /*
  * Stores and reads string settings in the current user's registry hive. SaveSetting writes a value
  * under a subkey of the application's per-user registry key, ignores write failures and always
- * closes the key. GetSetting reads one fixed value from a fixed path.
+ * closes the key. GetSetting reads the Key value of the Section subkey under the desktop program's
+ * settings key, and returns Default when the key or the value is missing.
  */
 using Microsoft.Win32;
 using System;
@@ -43,11 +44,11 @@ namespace ImportVendorDataUtility
         {
             if (Default == null) Default = "";
 
-            // Registry.GetValue returns null when the key does not exist, and returns the empty
-            // default when the key exists but has no such value.
-            string st = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\VB and VBA Program Settings\EventMagicPro5\Options", "DefaultDataPath", "");
+            // Registry.GetValue returns null when the key does not exist, and returns Default
+            // when the key exists but has no such value.
+            string st = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\VB and VBA Program Settings\EventMagicPro5\" + Section, Key, Default);
 
-            return st;
+            return st == null ? Default : st;
         }
     }
 }

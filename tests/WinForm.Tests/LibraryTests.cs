@@ -23,7 +23,7 @@ namespace WinForm.Tests
             Application.UserAppDataRegistry.DeleteSubKey("Tests");
         }
 
-        // The key that GetSetting reads, as its code names it.
+        // The desktop program's settings key, under which GetSetting reads, as its code names it.
         private static string SettingKey()
         {
             MethodInfo method = typeof(RegHelp).GetMethod("GetSetting");
@@ -43,18 +43,24 @@ namespace WinForm.Tests
         public void DataClassAttachesDataPathThatGetSettingReturns()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            Registry.SetValue(SettingKey(), "DefaultDataPath", path);
+            Registry.SetValue(SettingKey() + "Options", "DefaultDataPath", path);
+            Registry.SetValue(SettingKey() + "Options", "OtherPath", "/tmp/other.db");
             try
             {
                 Assert.Equal(path, RegHelp.GetSetting("Options", "DefaultDataPath", ""));
                 Assert.Equal(3, new DataClass().Data.Tables.Count);
                 Assert.True(File.Exists(path));
+                // Other keys and sections are read, and a missing value or key gives the default.
+                Assert.Equal("/tmp/other.db", RegHelp.GetSetting("Options", "OtherPath", ""));
+                Assert.Equal("none", RegHelp.GetSetting("Options", "NoValue", "none"));
+                Assert.Equal("none", RegHelp.GetSetting("NoSection", "DefaultDataPath", "none"));
             }
             finally
             {
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(SettingKey().Substring("HKEY_CURRENT_USER\\".Length), true))
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(SettingKey().Substring("HKEY_CURRENT_USER\\".Length) + "Options", true))
                 {
                     key.DeleteValue("DefaultDataPath");
+                    key.DeleteValue("OtherPath");
                 }
             }
         }
