@@ -66,14 +66,15 @@ namespace WinForm
 		
 		/// <summary>
 		/// Together with sort, decides whether an ascending sort removes table row 0: the removal
-		/// is skipped only while first is true and sort is false, which is the first sort after a
-		/// load.
+		/// is made only while first and sort are both false, which is after a descending sort, when
+		/// table row 0 is its filler row.
 		/// </summary>
 		private bool first;//if the we need remove the first row of the datatable in the sorting
 		private bool sort;//if the grid is sorted ascending or descending
 		/// <summary>
-		/// Copied from Data.names on load; cbBoxes_List removes each name once a combo selects it,
-		/// and btnDeleteColumn_Click sorts this same list in place.
+		/// Copied from Data.names on load; cbBoxes_List removes each name once a combo selects it
+		/// and puts it back when that combo changes again, and btnDeleteColumn_Click sorts this
+		/// same list in place.
 		/// </summary>
 		private ArrayList cbBoxcesName;//all columns name from file
 		
@@ -694,6 +695,8 @@ namespace WinForm
       				if (!cbBoxes[i].Items.Contains(obj))
       				{
 	      				cbBoxes[i].Items.Add(obj);
+	      				// Such a name is the sender's former pick, which is free again.
+	      				if (!cbBoxcesName.Contains(obj)) cbBoxcesName.Add(obj);
       				}
       			}
     			
@@ -938,10 +941,11 @@ namespace WinForm
 				}
 			}
 			file.WriteLine();
-			// Every grid row is written, row 0 included; a null cell value writes nothing and
-			// leaves an empty field.
+			// Every grid row is written, row 0 included unless it is the filler row of a descending
+			// sort; a null cell value writes nothing and leaves an empty field.
 			for(int i = 0 ; i < this.dgvTables.Rows.Count; i++)
 			{
+				if(i == 0 && !this.first && !this.sort) continue;
 				DataGridViewRow row = this.dgvTables.Rows[i];
 				for(int j = 0; j < this.dgvTables.Columns.Count; j++)
 				{
@@ -1084,9 +1088,9 @@ namespace WinForm
       System.Windows.Forms.DataGridView grid = (System.Windows.Forms.DataGridView) sender;
     	if(grid.SortOrder == SortOrder.Ascending)
     	{
-    		// Table row 0 is removed on every ascending sort except the first sort after a load;
-    		// after a descending sort, that row is the filler inserted below.
-    		if(!this.first || this.sort)
+    		// Table row 0 is removed only after a descending sort, when it is the filler inserted
+    		// below.
+    		if(!this.first && !this.sort)
     			this.data.Table.Rows.RemoveAt(0);
       	this.dgvTables.Rows[0].HeaderCell.Value = "ColumnName";
       	this.dgvTables.Rows[0].Height = Int32.Parse(this.dgvTables.Font.Size.ToString()) + 15;

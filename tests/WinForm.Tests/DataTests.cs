@@ -64,10 +64,12 @@ namespace WinForm.Tests
                 "CompanyName\tFull Name\tLastName",
                 "A\tCher\tDoe",
                 "B\tJohn Smith\t",
-                "C\tJane Q Doe\t");
+                "C\tJane Q Doe\t",
+                "D\tJean Claude van Damme\t");
             Assert.Equal(new object[] { "A", "Doe", "Cher", " " }, table.Rows[0].ItemArray);
             Assert.Equal(new object[] { "B", "Smith", "John", " " }, table.Rows[1].ItemArray);
             Assert.Equal(new object[] { "C", "Doe", "Jane", "Q" }, table.Rows[2].ItemArray);
+            Assert.Equal(new object[] { "D", "Damme", "Jean", "Claude van" }, table.Rows[3].ItemArray);
             Assert.Equal("MiddleName", table.Columns[3].ColumnName);
         }
 
@@ -86,6 +88,10 @@ namespace WinForm.Tests
 
             table = Need(v, List(), false, "CompanyName\tFull Name\tAddress\tAddress3", "D\tAl Bo\t1 Road\tUnit 9");
             Assert.Equal("1 Road\nUnit 9", table.Rows[0]["Address"]);
+
+            // Address2 without an Address column.
+            table = Need(List("CompanyName"), List(), false, "CompanyName\tAddress2", "E\tSuite 4");
+            Assert.Equal("E", table.Rows[0][0]);
         }
 
         [Fact]

@@ -128,6 +128,7 @@ namespace WinForm.Tests
         {
             LoadVendors();
             Combo(0).SelectedItem = "CompanyName";
+            Combo(2).SelectedItem = "Country";
             Combo(2).SelectedItem = "City";
             Grid.CurrentCell = Grid.Rows[1].Cells[1];
             Call("btnDeleteColumn_Click", EventArgs.Empty);
@@ -136,6 +137,7 @@ namespace WinForm.Tests
             Assert.Equal(new object[] { "CompanyName", "City" }, new object[] { Combo(0).Text, Combo(1).Text });
             Combo(0).SelectedItem = "State";
             Assert.DoesNotContain("State", Combo(1).Items.Cast<object>());
+            Assert.Contains("Country", Combo(1).Items.Cast<object>());
         }
 
         [Fact]
@@ -160,10 +162,21 @@ namespace WinForm.Tests
                          new object[] { Grid.Rows[1].Cells[0].Value, Grid.Rows[2].Cells[0].Value, Grid.Rows[3].Cells[0].Value });
             Assert.Equal("3", Grid.Rows[3].HeaderCell.Value);
 
+            // Ascending by another column keeps every row.
+            Grid.Sort(Grid.Columns[2], ListSortDirection.Ascending);
+            Assert.Equal(4, ((DataTable)Grid.DataSource).Rows.Count);
+            Assert.Equal("Core", Grid.Rows[1].Cells[0].Value);
+
             Grid.Sort(Grid.Columns[0], ListSortDirection.Descending);
             Assert.Equal("ColumnName", Grid.Rows[0].HeaderCell.Value);
             Assert.Equal(new object[] { "Core", "Beta", "Acme" },
                          new object[] { Grid.Rows[1].Cells[0].Value, Grid.Rows[2].Cells[0].Value, Grid.Rows[3].Cells[0].Value });
+
+            // The descending sort's filler row is not saved.
+            string path = Path.GetTempFileName();
+            Get<SaveFileDialog>("sfdSave").FileName = path;
+            Call("sfdSave_FileOk", new CancelEventArgs());
+            Assert.DoesNotContain("z", File.ReadAllText(path));
         }
 
         [Fact]

@@ -284,8 +284,8 @@ namespace WinForm.Parse {
         /// <summary>
         /// Splits a full name at its spaces into first, middle and last parts, without the spaces,
         /// so "John Smith" gives "John", "", "Smith" and "John Paul Smith" gives "John", "Paul",
-        /// "Smith". A name with no space is all first name.
-        /// With three or more spaces no branch applies, and all three entries stay null.
+        /// "Smith". A name with no space is all first name. With more spaces, the middle name is
+        /// everything between the first and the last space.
         /// </summary>
         private String[] addContact(String cont)
         {
@@ -325,9 +325,10 @@ namespace WinForm.Parse {
                 newContact[2] = cont.Substring(space[0] + 1,cont.Length - space[0] - 1);
             }
             
-            //2 spaces - First Name, Middle Name, Last Name
-            if (numberSpaces == 2)
+            //2 or more spaces - First Name, Middle Name, Last Name
+            if (numberSpaces >= 2)
             {
+                space[1] = cont.LastIndexOf(' ');
                 newContact[0] = cont.Substring(0, space[0]);
                 newContact[1] = cont.Substring(space[0] + 1, space[1] - space[0] - 1);
                 newContact[2] = cont.Substring(space[1] + 1, cont.Length - space[1] - 1);
@@ -452,19 +453,20 @@ namespace WinForm.Parse {
                                 // text.
                                 newRow[j] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address2") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 // Joins with a newline when Address already holds text, so 12 Main
                                 // St and Suite 4 give "12 Main St\nSuite 4". A blank or DBNull
-                                // Address is replaced instead. An Address2 of " " falls through to
-                                // the last branch and is copied into its own column.
+                                // Address is replaced instead. An Address2 of " ", or one without an
+                                // Address column, falls through to the last branch and is copied
+                                // into its own column.
                                 if (!newRow["Address"].ToString().Equals(" ") && (newRow["Address"] != System.DBNull.Value))
                                 {
                                     newRow["Address"] = newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                                 }
                                 else newRow["Address"] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address3") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 if (!newRow["Address"].ToString().Equals(" ") && (newRow["Address"] != System.DBNull.Value))
                                 {
@@ -543,7 +545,7 @@ namespace WinForm.Parse {
                             {
                                 newRow[j] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address2") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 if (!newRow["Address"].ToString().Equals(" ") && (newRow["Address"] != System.DBNull.Value))
                                 {
@@ -551,7 +553,7 @@ namespace WinForm.Parse {
                                 }
                                 else newRow["Address"] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address3") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 if (!newRow["Address"].ToString().Equals(" ") && (newRow["Address"] != System.DBNull.Value))
                                 {
@@ -588,11 +590,11 @@ namespace WinForm.Parse {
                             {
                                 newRow[j] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address2") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address3") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
@@ -621,11 +623,11 @@ namespace WinForm.Parse {
                             {
                                 newRow[j] = dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address2") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address2") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
-                            else if ((temp.Columns[j].ColumnName == "Address3") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
+                            else if ((temp.Columns[j].ColumnName == "Address3") && temp.Columns.Contains("Address") && !(dtTableTemp.Rows[i][j].ToString().Equals(" ")))
                             {
                                 newRow["Address"] = (newRow["Address"] == System.DBNull.Value || newRow["Address"].ToString().Equals(" ")) ? dtTableTemp.Rows[i][j] : newRow["Address"].ToString() + '\n' + dtTableTemp.Rows[i][j];
                             }
