@@ -892,7 +892,7 @@ namespace WinForm
 	    	// Columns are renamed to the mapped names in column order before DataClass picks
 	    	// vendor and contact names from the same header list.
 	    	this.data.renameColumns(headers);	
-	    	this.dcClass.DataT = this.data.createNedeedTable(this.dcClass.returnNameVendors(headers),
+	    	this.dcClass.DataT = this.data.createNeededTable(this.dcClass.returnNameVendors(headers),
 	    	                                                 this.dcClass.returnNameContacts(headers),
 	    	                                                headers.Contains("Category"));
 	    	// Maximum is set from the row count: 50 rows give 50*2+20 = 120, or 50*4+20 = 220 when

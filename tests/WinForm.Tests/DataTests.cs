@@ -23,7 +23,7 @@ namespace WinForm.Tests
         {
             Data data = Load('\t', true, lines);
             data.renameColumns(new ArrayList(lines[0].Split('\t')));
-            return data.createNedeedTable(v, c, categories);
+            return data.createNeededTable(v, c, categories);
         }
 
         private static ArrayList List(params string[] names)
@@ -52,7 +52,7 @@ namespace WinForm.Tests
         {
             Data data = Load('\t', true, "a\tb\tc", "Acme\tx\tOslo");
             data.renameColumns(List("CompanyName", "Select", "City"));
-            DataTable table = data.createNedeedTable(List("CompanyName", "City"), List(), false);
+            DataTable table = data.createNeededTable(List("CompanyName", "City"), List(), false);
             Assert.Equal(new object[] { "Acme", "Oslo" }, table.Rows[0].ItemArray);
             Assert.Equal("City", table.Columns[1].ColumnName);
         }

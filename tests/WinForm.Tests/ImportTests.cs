@@ -30,7 +30,7 @@ namespace WinForm.Tests
             DataClass dcClass = new DataClass();
             ArrayList headers = new ArrayList(new string[] { "CompanyName", "Full Name", "Phone", "Category" });
             data.renameColumns(headers);
-            dcClass.DataT = data.createNedeedTable(dcClass.returnNameVendors(headers),
+            dcClass.DataT = data.createNeededTable(dcClass.returnNameVendors(headers),
                                                    dcClass.returnNameContacts(headers), true);
             dcClass.insert();
 

@@ -19,7 +19,7 @@ namespace WinForm.DataLayer
         public static int record;//rows written by the running insert
         private SqlConnection connection;
         private DataSet data = new DataSet("Data");
-        private DataTable dataT;//table to insert, built by Data.createNedeedTable
+        private DataTable dataT;//table to insert, built by Data.createNeededTable
 
         public DataClass()
         {

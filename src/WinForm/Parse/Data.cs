@@ -2,9 +2,9 @@
  * Turns parsed rows of cells into a DataTable and then reshapes it into the standard company and
  * contact fields for import. The constructor builds the raw table, taking column names from the
  * first row or naming them Column0, Column1 and so on. removeColumn drops raw columns,
- * renameColumns copies the table under the mapped field names, and createNedeedTable builds the
+ * renameColumns copies the table under the mapped field names, and createNeededTable builds the
  * output from that copy, so the calls must come in that order. Throughout, a single space " "
- * marks an empty cell. The static company list is rebuilt on each createNedeedTable call.
+ * marks an empty cell. The static company list is rebuilt on each createNeededTable call.
  */
 namespace WinForm.Parse {
     using System;
@@ -18,14 +18,14 @@ namespace WinForm.Parse {
         /// </summary>
         private DataTable dtTable;
         /// <summary>
-        /// Copy of dtTable with the mapped column names, set by renameColumns. createNedeedTable
+        /// Copy of dtTable with the mapped column names, set by renameColumns. createNeededTable
         /// reads it, deletes rows from it and may add name columns to it, so renameColumns must run
         /// first.
         /// </summary>
         private DataTable dtTableTemp;
         private DataSet dsData;
         /// <summary>
-        /// Output table of createNedeedTable. Its columns start with the same names in the same
+        /// Output table of createNeededTable. Its columns start with the same names in the same
         /// order as dtTableTemp, so index j addresses the matching cell in both.
         /// </summary>
         private DataTable temp;
@@ -41,7 +41,7 @@ namespace WinForm.Parse {
         /// </summary>
         public static ArrayList company;
         /// <summary>
-        /// Standard target field names in a fixed order. createNedeedTable folds Full Name into
+        /// Standard target field names in a fixed order. createNeededTable folds Full Name into
         /// FirstName, MiddleName and LastName, and folds Address2 and Address3 into Address.
         /// </summary>
         public static ArrayList names = new ArrayList(new object[43] 
@@ -368,7 +368,7 @@ namespace WinForm.Parse {
         /// Category. Only the columns they name are kept, plus the name columns when a Full Name
         /// was split. Every empty cell in the result is " ".
         /// </summary>
-        public DataTable  createNedeedTable(ArrayList v, ArrayList c, Boolean categories)
+        public DataTable  createNeededTable(ArrayList v, ArrayList c, Boolean categories)
         {
             temp = new DataTable("NeedTable");
 
