@@ -76,7 +76,7 @@ namespace WinForm
 		/// and puts it back when that combo changes again, and btnDeleteColumn_Click sorts this
 		/// same list in place.
 		/// </summary>
-		private ArrayList cbBoxcesName;//all columns name from file
+		private ArrayList cbBoxesNames;//target field names that no combo has taken
 		
 		/// <summary>
 		/// Taken by dgvTables_Scroll as the offset before each horizontal scroll, and compared in
@@ -585,9 +585,9 @@ namespace WinForm
      		if(i!=selectedIndex)
      			column.Add(this.cbBoxes[i].Text);
      	}
-     	// names is the same list object as cbBoxcesName, so the Sort below reorders that field
+     	// names is the same list object as cbBoxesNames, so the Sort below reorders that field
      	// too, and the choices offered leave out names already taken by other combos.
-     	ArrayList names = this.cbBoxcesName;
+     	ArrayList names = this.cbBoxesNames;
      	this.dgvTables.Font = new Font("Arial", 12);
      	names.Sort();
       object[] obj = new object[names.Count];
@@ -696,14 +696,14 @@ namespace WinForm
       				{
 	      				cbBoxes[i].Items.Add(obj);
 	      				// Such a name is the sender's former pick, which is free again.
-	      				if (!cbBoxcesName.Contains(obj)) cbBoxcesName.Add(obj);
+	      				if (!cbBoxesNames.Contains(obj)) cbBoxesNames.Add(obj);
       				}
       			}
     			
     		}	
     	}
      	// The chosen name then leaves the shared name list and the list of every other combo.
-     	cbBoxcesName.Remove(((ComboBox) sender).Text);
+     	cbBoxesNames.Remove(((ComboBox) sender).Text);
      	for(int i = 0; i < cbBoxes.Length; i++)
     	{
     		if(cbBoxes[i] != null && !cbBoxes[i].Equals(sender))
@@ -779,11 +779,11 @@ namespace WinForm
 			{
 				throw new System.Exception("File type");
 			}
-			// Data.names is a static field; cbBoxcesName gets its own copy before the static list
+			// Data.names is a static field; cbBoxesNames gets its own copy before the static list
 			// is sorted in place.
 			names = WinForm.Parse.Data.names;
-			cbBoxcesName = new ArrayList();
-			cbBoxcesName.AddRange(names);
+			cbBoxesNames = new ArrayList();
+			cbBoxesNames.AddRange(names);
 			this.dgvTables.Font = new Font("Arial", 10);
 			names.Sort();
       object[] obj = new object[names.Count];
