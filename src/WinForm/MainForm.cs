@@ -1017,11 +1017,11 @@ namespace WinForm
 		/// the event control
     void dgvTables_ColumnWidthChanged(object sender, System.Windows.Forms.DataGridViewColumnEventArgs e)
     {
-    	// diff is the combo's old width and oldValue is the old width minus the new one; the
-    	// changed column is found by DisplayIndex, used as a column index.
-    	System.Int32 diff = this.cbBoxes[e.Column.DisplayIndex].Width;
+    	// diff is the old width minus the new one; the changed column is found by DisplayIndex,
+    	// used as a column index.
+    	System.Int32 oldWidth = this.cbBoxes[e.Column.DisplayIndex].Width;
     	this.cbBoxes[e.Column.DisplayIndex].Width = e.Column.Width;
-    	System.Int32 oldValue = diff - this.cbBoxes[e.Column.DisplayIndex].Width;
+    	System.Int32 diff = oldWidth - this.cbBoxes[e.Column.DisplayIndex].Width;
     	this.cbBoxes[e.Column.DisplayIndex].Invalidate();
     
     	for(int i = 0; i < this.data.Table.Columns.Count; i++)
@@ -1034,13 +1034,13 @@ namespace WinForm
     			if(i != e.Column.DisplayIndex && i > e.Column.DisplayIndex)
     			{
     				this.cbBoxes[i].Location = new Point(this.cbBoxes[i].Location.X +
-    				                                     this.cbBoxes[e.Column.DisplayIndex].Width-diff+oldValue,
+    				                                     this.cbBoxes[e.Column.DisplayIndex].Width-oldWidth+diff,
     				                                    this.dgvTables.Location.Y + this.dgvTables.ColumnHeadersHeight+1);
     			this.cbBoxes[i].Invalidate();
    				}else
    				{
    					this.cbBoxes[i].Location = new Point(this.cbBoxes[i].Location.X -
-    				                                     this.cbBoxes[e.Column.DisplayIndex].Width+diff,
+    				                                     this.cbBoxes[e.Column.DisplayIndex].Width+oldWidth,
     				                                    this.dgvTables.Location.Y + this.dgvTables.ColumnHeadersHeight+1);
     			this.cbBoxes[i].Invalidate();
    				}
@@ -1060,7 +1060,7 @@ namespace WinForm
     			if(i != e.Column.DisplayIndex && i > e.Column.DisplayIndex)
     			{
     				this.cbBoxes[i].Location = new Point(this.cbBoxes[i].Location.X +
-    				                                     this.cbBoxes[e.Column.DisplayIndex].Width-diff,
+    				                                     this.cbBoxes[e.Column.DisplayIndex].Width-oldWidth,
     				                                    this.dgvTables.Location.Y + this.dgvTables.ColumnHeadersHeight+1);
     				this.cbBoxes[i].Invalidate();
     			}
