@@ -585,15 +585,14 @@ namespace WinForm
      		if(i!=selectedIndex)
      			column.Add(this.cbBoxes[i].Text);
      	}
-     	// names is the same list object as cbBoxesNames, so the Sort below reorders that field
-     	// too, and the choices offered leave out names already taken by other combos.
-     	ArrayList names = this.cbBoxesNames;
+     	// The Sort below reorders cbBoxesNames itself, and the choices offered leave out names
+     	// already taken by other combos.
      	this.dgvTables.Font = new Font("Arial", 12);
-     	names.Sort();
-      object[] obj = new object[names.Count];
-      for(int i = 0; i < names.Count; i++)
+     	this.cbBoxesNames.Sort();
+      object[] obj = new object[this.cbBoxesNames.Count];
+      for(int i = 0; i < this.cbBoxesNames.Count; i++)
       {
-     		obj[i] = names[i];
+     		obj[i] = this.cbBoxesNames[i];
      	}
      	this.cbBoxes = new ComboBox[this.data.Table.Columns.Count];
      
@@ -679,10 +678,8 @@ namespace WinForm
       if(this.listing) return;
       this.listing = true;
       System.Windows.Forms.ComboBox cbBox = (ComboBox)sender;    	
-    	string[] altBox = new string[cbBoxes.Length];
     	for(int i = 0; i < cbBoxes.Length; i++)
    		{
-    		altBox[i] = cbBoxes[i].Text;
     		// Each other combo first gets back any name from the sender's list that it lacks, and
     		// the sender's own list never loses entries. For example, A and B both list City and
     		// CompanyName; A picks CompanyName and B loses it; when A then picks City, B regains
@@ -703,13 +700,13 @@ namespace WinForm
     		}	
     	}
      	// The chosen name then leaves the shared name list and the list of every other combo.
-     	cbBoxesNames.Remove(((ComboBox) sender).Text);
+     	cbBoxesNames.Remove(cbBox.Text);
      	for(int i = 0; i < cbBoxes.Length; i++)
     	{
     		if(cbBoxes[i] != null && !cbBoxes[i].Equals(sender))
     		{
     			string text = cbBoxes[i].Text;
-    			cbBoxes[i].Items.Remove(((ComboBox) sender).Text);
+    			cbBoxes[i].Items.Remove(cbBox.Text);
     			cbBoxes[i].Text = text;
     		}
     	}
@@ -1006,7 +1003,7 @@ namespace WinForm
       		}
         }
     		// Saves the offset after this scroll for the next scroll and column width change.
-    		this.oldS = (this.dgvTables.HorizontalScrollingOffset);
+    		this.oldS = this.dgvTables.HorizontalScrollingOffset;
     		
     	}
     }
