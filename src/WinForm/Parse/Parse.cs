@@ -44,41 +44,41 @@ namespace WinForm.Parse
 
             for (int i = 0; i < line.Length; i++)
             {
-                int line1=0;
-                int line2=0;
-                // line1 walks the characters and line2 the fields. After each field, line1 stops
-                // on the delimiter, and the shared increment at the end steps past it.
-                while (line1 < line[i].Length)
+                int position=0;
+                int field=0;
+                // After each field, position stops on the delimiter, and the shared increment at
+                // the end steps past it.
+                while (position < line[i].Length)
                 {
-                    if (line[i][line1] == symbol)
+                    if (line[i][position] == symbol)
                     {
-                        if (i != 0) _text[i][line2] = " ";
-                        if (line1 == line[i].Length - 1)
+                        if (i != 0) _text[i][field] = " ";
+                        if (position == line[i].Length - 1)
                         {
-                            if (line2 != _text[i].Length - 1) _text[i][line2 + 1] = " ";
+                            if (field != _text[i].Length - 1) _text[i][field + 1] = " ";
                         }
                     }
                     else 
-                        if (line[i].IndexOf(symbol, line1) != -1)
+                        if (line[i].IndexOf(symbol, position) != -1)
                         {
-                            _text[i][line2] = line[i].Substring(line1, line[i].IndexOf(symbol, line1) - line1);
-                            line1 = line[i].IndexOf(symbol, line1);
-                            if ((line1 == line[i].Length - 1) && (line2 == _text[i].Length - 2))
+                            _text[i][field] = line[i].Substring(position, line[i].IndexOf(symbol, position) - position);
+                            position = line[i].IndexOf(symbol, position);
+                            if ((position == line[i].Length - 1) && (field == _text[i].Length - 2))
                             {
-                                _text[i][line2 + 1] = " ";
+                                _text[i][field + 1] = " ";
                             }
                         }
                         else
                         {
-                            if (line[i].Substring(line1, line[i].Length - line1) != null)
+                            if (line[i].Substring(position, line[i].Length - position) != null)
                             {
-                                _text[i][line2] = line[i].Substring(line1, line[i].Length - line1);
+                                _text[i][field] = line[i].Substring(position, line[i].Length - position);
                             }
                             else
-                                _text[i][line2] = " ";                            
-                            line1 = line[i].Length;
+                                _text[i][field] = " ";                            
+                            position = line[i].Length;
                         }
-                    line1++; line2++;                  
+                    position++; field++;                  
                 }
             }  
    
