@@ -119,17 +119,14 @@ namespace WinForm.Parse {
             if (first)
             {
 
-                // This local list shadows the static names field and only tracks the header texts
-                // already seen in this call.
-                ArrayList names = new ArrayList();
-                ArrayList data = new ArrayList();
-                data.AddRange(nameColumn);
+                // Tracks the header texts already seen in this call.
+                ArrayList seen = new ArrayList();
 
                 dcColumns = new DataColumn[nameColumn.Length];
                 for (int i = 0; i < nameColumn.Length; i++)
                 {
                     dcColumns[i] = new DataColumn();
-                    if (names.Contains(nameColumn[i].ToString()))
+                    if (seen.Contains(nameColumn[i].ToString()))
                     {
                         dcColumns[i].ColumnName = nameColumn[i].ToString() + i.ToString();
                     }
@@ -140,7 +137,7 @@ namespace WinForm.Parse {
                     dcColumns[i].DataType = typeof(object);
                     // The raw header text is recorded, not the suffixed name, so a third Name at
                     // index 5 would become Name5.
-                    names.Add(nameColumn[i].ToString());
+                    seen.Add(nameColumn[i].ToString());
                 }
                 return;
 
